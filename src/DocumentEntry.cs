@@ -105,7 +105,7 @@ internal class DocumentEntry : IDocument
         _tokens.Value.TryGetValue(tokenName.ToLower(), out ITokensList? tokens);
 
         // A missing name returns a shared empty array, never null.
-        return tokens ?? _emptyTokensArray;
+        return (IReadOnlyList<IToken>?)tokens ?? _emptyTokensArray;
     }
 
     /// <summary>

@@ -14,7 +14,7 @@ public sealed class AllwaysQuery : Query
 	
 	public override bool Equals(object? obj)
 	{
-		if (obj is not AllwaysQuery)
+		if (obj is not Queries.AllwaysQuery)
 		{
 			return false;
 		}
