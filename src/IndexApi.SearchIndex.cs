@@ -85,13 +85,17 @@ namespace Cyriren.Search
 			{
 				// Asks for startIndex + count tokens, then pages locally. For example, start 5 and
 				// count 10 requests 15, skips 5 and keeps 10.
-				var requestTokens = new GetTokensByNamesRequest
+				// The sort is handed to the provider, so the page is cut from the sorted tokens.
+				var requestTokens = new Api.TokensByNamesRequest
 				{
-					DocumentsFilter = request.DocumentsFilter,
-					TokensNames = [tokenName],
-					CountPerTokenName = startIndex + count
+					IndexName = this.Name,
+					DocumentsFilter = request.DocumentsFilter?.ToString(),
+					TokenNames = [tokenName],
+					CountPerTokenName = startIndex + count,
+					SortTokenField = request.SortField,
+					SortTokenDirection = request.SortDirection
 				};
-				var tokens = await GetTokensByNames(requestTokens, cancellationToken);
+				var tokens = (await _provider.TokensByNames(requestTokens, cancellationToken)).Tokens.ToTokensEntriesList();
 				result = tokens.FirstOrDefault() ?? new EmptyTokensList(tokenName);
 			}
 			// With startIndex 0 the provider's list is returned untouched.

@@ -15,5 +15,9 @@ namespace Cyriren.Search.Api
         /// The per-name limit is sent as given. Zero is sent as zero.
         /// </summary>
         public int CountPerTokenName { get; init; }
+
+        public TokenSortField? SortTokenField { get; init; }
+
+        public SortDirection? SortTokenDirection { get; init; }
     }
 }
