@@ -73,9 +73,7 @@ internal class DocumentEntry : IDocument
     /// </returns>
     public IToken? GetSingleToken(string tokenName)
     {
-        // Lowercasing uses the current culture; the dictionary already ignores case, so this only
-        // changes the key for culture-specific letters.
-        _tokens.Value.TryGetValue(tokenName.ToLower(), out ITokensList? tokens);
+        _tokens.Value.TryGetValue(tokenName.ToLowerInvariant(), out ITokensList? tokens);
 
         if (tokens == null)
         {
@@ -102,7 +100,7 @@ internal class DocumentEntry : IDocument
     /// </returns>
     public IReadOnlyList<IToken> GetTokensList(string tokenName)
     {
-        _tokens.Value.TryGetValue(tokenName.ToLower(), out ITokensList? tokens);
+        _tokens.Value.TryGetValue(tokenName.ToLowerInvariant(), out ITokensList? tokens);
 
         // A missing name returns a shared empty array, never null.
         return (IReadOnlyList<IToken>?)tokens ?? _emptyTokensArray;

@@ -31,7 +31,7 @@ namespace Cyriren.Search
 			// dropped. A null list becomes an empty array.
 			var tokensToReturn = (from t in (request.TokensToReturn ?? [])
 								  where !string.IsNullOrEmpty(t)
-								  select t.ToLower() into t1 
+								  select t.ToLowerInvariant() into t1 
                                   orderby t1
 								  select t1).ToArray();
 
@@ -55,7 +55,7 @@ namespace Cyriren.Search
             }
 
             // The name is lowercased before the lookup. A null name throws.
-            var tokenName = request.TokenName?.ToLower()
+            var tokenName = request.TokenName?.ToLowerInvariant()
                 ?? throw new ArgumentNullException(nameof(GetTokensByNameRequest.TokenName));
 			var startIndex = request.StartIndex;
             // A negative start index throws here, while SearchDocuments clamps it to zero.
@@ -125,7 +125,7 @@ namespace Cyriren.Search
             // instead.
             var tokenNames = (from t in (request.TokensNames ?? [])
                               where !string.IsNullOrEmpty(t)
-                              select t.ToLower() into t1
+                              select t.ToLowerInvariant() into t1
                               orderby t1
                               select t1).ToArray();
 
@@ -156,7 +156,7 @@ namespace Cyriren.Search
                 ? null
                 : (from t in request.TokensNames
                    where !string.IsNullOrEmpty(t)
-                   select t.ToLower() into t1
+                   select t.ToLowerInvariant() into t1
                    orderby t1
                    select t1).ToArray();
 
@@ -164,7 +164,7 @@ namespace Cyriren.Search
                 ? null
                 : (from t in request.ExcludedTokensNames
                    where !string.IsNullOrEmpty(t)
-                   select t.ToLower() into t1
+                   select t.ToLowerInvariant() into t1
                    orderby t1
                    select t1).ToArray();
 
@@ -219,7 +219,7 @@ namespace Cyriren.Search
 
             var tokensToReturn = (from t in (request.TokensToReturn ?? [])
 								  where !string.IsNullOrEmpty(t)
-								  select t.ToLower() into t1 
+								  select t.ToLowerInvariant() into t1 
                                   orderby t1
 								  select t1).ToArray();
 

@@ -99,7 +99,8 @@ public abstract class Query
 
     /// <summary>
     /// Rewrites an OR member by member. An always-true member makes the whole OR always-true. A
-    /// never-true member is skipped because it adds no matches.
+    /// never-true member is skipped because it adds no matches, and an OR of only such members is
+    /// never-true.
     /// </summary>
     static Query TransformOrQuery(OrQuery orQuery)
     {
@@ -155,7 +156,7 @@ public abstract class Query
             throw new InvalidOperationException();
         }
 
-        return query;
+        return query ?? new NotQuery(new AllwaysQuery());
     }
 
     /// <summary>

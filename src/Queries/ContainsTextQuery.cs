@@ -13,15 +13,15 @@ public sealed class ContainsTextQuery : Query
     internal override void Visit(IQueryVisitor builder) => builder.Visit(this);
 
     /// <summary>
-    /// Seeded per process. Name and pattern are lowercased so that case variants land on the same
-    /// hash.
+    /// Seeded per process. Name and pattern are hashed as Equals compares them, so case variants
+    /// land on the same hash.
     /// </summary>
     public override int GetHashCode()
     {
         return 
 			_hashBase ^
-			TokenName.ToLower().GetHashCode() ^
-			Pattern.ToLower().GetHashCode();
+			StringComparer.InvariantCultureIgnoreCase.GetHashCode(TokenName) ^
+			StringComparer.InvariantCultureIgnoreCase.GetHashCode(Pattern);
 
     }
     public override bool Equals(object? obj)

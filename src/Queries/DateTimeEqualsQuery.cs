@@ -24,7 +24,7 @@ public sealed class DateTimeEqualsQuery : Query
     {
         return 
 			_hashBase ^
-			TokenName.ToLower().GetHashCode() ^
+			StringComparer.InvariantCultureIgnoreCase.GetHashCode(TokenName) ^
 			Value.GetHashCode();
     }
     public override bool Equals(object? obj)

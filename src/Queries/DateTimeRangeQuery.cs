@@ -36,13 +36,13 @@ public sealed class DateTimeRangeQuery : Query
     internal override void Visit(IQueryVisitor builder) => builder.Visit(this);
 
     /// <summary>
-    /// Name is lowercased to match the case-insensitive Equals. The seed is random per process.
+    /// Name is hashed as the case-insensitive Equals compares it. The seed is random per process.
     /// </summary>
     public override int GetHashCode()
     {
         return 
             _hashBase ^
-            this.TokenName.ToLower().GetHashCode() ^
+            StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.TokenName) ^
             this.From.GetHashCode() ^
             this.To.GetHashCode() ^
     		RangeLimitsInclusion.GetHashCode();

@@ -32,7 +32,7 @@ public sealed class DecimalEqualsQuery : Query
 	{
 		return 
 			_hashBase ^
-			TokenName.ToLower().GetHashCode() ^
+			StringComparer.InvariantCultureIgnoreCase.GetHashCode(TokenName) ^
 			Value.GetHashCode();
 	}
 

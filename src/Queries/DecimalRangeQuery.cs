@@ -31,7 +31,7 @@ public sealed class DecimalRangeQuery : Query
 	{
 		return 
 			_hashBase ^ 
-			this.TokenName.ToLower().GetHashCode() ^ 
+			StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.TokenName) ^ 
 			this.From.GetHashCode() ^ 
 			this.To.GetHashCode() ^ 
 			RangeLimitsInclusion.GetHashCode();

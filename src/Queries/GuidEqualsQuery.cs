@@ -24,9 +24,9 @@ public sealed class GuidEqualsQuery : Query
     public Guid Value { get; }
 
     /// <summary>
-    /// Lower-casing the name keeps the hash consistent with the case-insensitive Equals below.
+    /// Hashing the name as Equals compares it keeps the hash consistent with Equals below.
     /// </summary>
-    public override int GetHashCode() => _hashBase ^ this.TokenName.ToLower().GetHashCode() ^ this.Value.GetHashCode();
+    public override int GetHashCode() => _hashBase ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.TokenName) ^ this.Value.GetHashCode();
 
     public override bool Equals(object? obj)
     {

@@ -22,9 +22,9 @@ public sealed class HasTokenQuery : Query
     public long TokenId { get; }
 
     /// <summary>
-    /// The name is lowered so that names differing only in case hash alike, as Equals requires.
+    /// The name is hashed as Equals compares it, so names differing only in case hash alike.
     /// </summary>
-    public override int GetHashCode() => _hashBase ^ this.TokenName.ToLower().GetHashCode() ^ this.TokenId.GetHashCode();
+    public override int GetHashCode() => _hashBase ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.TokenName) ^ this.TokenId.GetHashCode();
 
     public override bool Equals(object? obj)
     {

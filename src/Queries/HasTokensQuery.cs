@@ -14,9 +14,9 @@ public sealed class HasTokensQuery : Query
     public string TokenName { get; }
 
     /// <summary>
-    /// Hash covers only the lowered name, matching the case-insensitive Equals.
+    /// Hash covers only the name, hashed as the case-insensitive Equals compares it.
     /// </summary>
-    public override int GetHashCode() => _hashBase ^ this.TokenName.ToLower().GetHashCode();
+    public override int GetHashCode() => _hashBase ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.TokenName);
 
     public override bool Equals(object? obj)
     {

@@ -14,9 +14,9 @@ public sealed class IsNullQuery : Query
     public string TokenName { get; }
 
     /// <summary>
-    /// The name is lowered so that equal queries per Equals get equal hashes.
+    /// The name is hashed as Equals compares it, so equal queries per Equals get equal hashes.
     /// </summary>
-    public override int GetHashCode() => _hashBase ^ this.TokenName.ToLower().GetHashCode();
+    public override int GetHashCode() => _hashBase ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.TokenName);
 
     public override bool Equals(object? obj)
     {

@@ -19,9 +19,9 @@ public sealed class NumberEqualsQuery : Query
     public long Value { get; }
 
     /// <summary>
-    /// Lowered name keeps the hash in line with the case-insensitive name comparison.
+    /// Hashing the name as Equals compares it keeps the hash in line with the name comparison.
     /// </summary>
-    public override int GetHashCode() => _hashBase ^ this.TokenName.ToLower().GetHashCode() ^ this.Value.GetHashCode();
+    public override int GetHashCode() => _hashBase ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.TokenName) ^ this.Value.GetHashCode();
 
     public override bool Equals(object? obj)
     {

@@ -25,7 +25,7 @@ public sealed class NumberRangeQuery : Query
     public long To { get; }
     public RangeLimitsInclusion RangeLimitsInclusion { get; }
 
-    public override int GetHashCode() => _hashBase ^ this.TokenName.ToLower().GetHashCode()
+    public override int GetHashCode() => _hashBase ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.TokenName)
         ^ this.From.GetHashCode() ^ this.To.GetHashCode() ^ this.RangeLimitsInclusion.GetHashCode();
 
     public override bool Equals(object? obj)

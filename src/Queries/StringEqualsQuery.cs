@@ -15,7 +15,7 @@ public sealed class StringEqualsQuery : Query
     public string TokenName { get; }
     public string Value { get; }
 
-    public override int GetHashCode() => _hashBase ^ this.TokenName.ToLower().GetHashCode() ^ this.Value.ToLower().GetHashCode();
+    public override int GetHashCode() => _hashBase ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.TokenName) ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.Value);
 
     public override bool Equals(object? obj)
     {

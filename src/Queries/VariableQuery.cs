@@ -15,7 +15,7 @@ public sealed class VariableQuery : Query
     public string TokenName { get; }
     public string Variable { get; }
 
-    public override int GetHashCode() => _hashBase ^ this.TokenName.ToLower().GetHashCode() ^ this.Variable.ToLower().GetHashCode();
+    public override int GetHashCode() => _hashBase ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.TokenName) ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.Variable);
 
     public override bool Equals(object? obj)
     {

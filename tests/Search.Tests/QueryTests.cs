@@ -1,3 +1,4 @@
+using System.Globalization;
 using Cyriren.Search;
 using Cyriren.Search.Queries;
 
@@ -49,5 +50,27 @@ public class QueryTests
         Assert.Equal(new Query[] { new NotQuery(a), new NotQuery(b) }, negated.Queries);
 
         Assert.Same(Query.AllwaysQuery, Query.TransformToSimpleAndGroupsQuery(null));
+
+        // An OR of never-matching members stays never-matching.
+        var never = new NotQuery(Query.AllwaysQuery);
+        Assert.Equal(never, Query.TransformToSimpleAndGroupsQuery(new OrQuery(never, never)));
+    }
+
+    [Fact]
+    public void EqualQueriesHashAlikeUnderAnyCulture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+        try
+        {
+            var set = new HashSet<Query> { new StringEqualsQuery("TITLE", "INK"), new VariableQuery("TITLE", "Café") };
+
+            Assert.Contains(new StringEqualsQuery("title", "ink"), set);
+            Assert.Contains(new VariableQuery("title", "cafe\u0301"), set);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
