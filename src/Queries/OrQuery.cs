@@ -39,10 +39,10 @@ public sealed class OrQuery : GroupQuery
 
         // Each match is removed from a copy, so duplicates must appear equally often on both
         // sides: (a|a|b) differs from (a|b|b).
-        var temp = new List<Query>(o.Queries);
+        var otherQueries = new List<Query>(o.Queries);
         foreach (var query in this.Queries)
         {
-            if (!temp.Remove(query))
+            if (!otherQueries.Remove(query))
                 return false;
         }
 
