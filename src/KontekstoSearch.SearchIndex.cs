@@ -1,4 +1,3 @@
-using Cyriren.Search.Api;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

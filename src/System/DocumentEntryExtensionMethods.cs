@@ -79,7 +79,7 @@ public static class DocumentEntryExtensionMethods
     {
         IReadOnlyList<IToken>? tokenValues = self.GetTokensList(tokenName);
 
-        // GetTokensList is called without a null check here; the shown DocumentEntry returns an
+        // GetTokensList is called without a null check here; DocumentEntry returns an
         // empty array rather than null.
         return tokenValues.Count == 0
             ? []
